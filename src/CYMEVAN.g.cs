@@ -171,6 +171,13 @@ namespace WPFExcelReport {
 
         #region 打印预览
         private void btnPrintPreview_Click(object sender, RoutedEventArgs e) {
+            try {
+                CYMEVANReport m_rpt=new CYMEVANReport(dicParamater);
+                m_rpt.dsSource=setUI;
+                m_rpt.WriteExcelReport("OpenExcel");
+            } catch (Exception ex) {
+                ReflectionStudio.Core.Events.Tracer.Error(ex.StackTrace, ex);
+            }
         }
         #endregion
         private void txtART_KeyUp(object sender, KeyEventArgs e) {
@@ -198,41 +205,12 @@ namespace WPFExcelReport {
             strCompany=dicParamater["Company"].ToString().Trim();
             strExcelFile=dicParamater["ExcelFile"].ToString().Trim();
 
-            columns.Add("STARTDATE");
-            columns.Add("NAME");
-            columns.Add("ORDERNO");
-            columns.Add("FPOS");
             columns.Add("ARTICLE");
-            columns.Add("YARN");
-            columns.Add("FDDIS");
+            columns.Add("ART");
+            columns.Add("FARBE");
+            columns.Add("BEM");
+            columns.Add("REQ");
             columns.Add("QTY");
-            columns.Add("UNIT");
-            columns.Add("REQDATE");
-            columns.Add("ENDDATE");
-            columns.Add("GREIGE");
-            columns.Add("WARP");
-            columns.Add("TECHDATE");
-            columns.Add("TECHDAT");
-            columns.Add("PODATE");
-            columns.Add("PODAT");
-            columns.Add("GPSDATE");
-            columns.Add("GPSDAT");
-            columns.Add("GPEDATE");
-            columns.Add("GPEDAT");
-            columns.Add("VWDATE");
-            columns.Add("VWDAT");
-            columns.Add("PRSDATE");
-            columns.Add("PRSDAT");
-            columns.Add("PREDATE");
-            columns.Add("PREDAT");
-            columns.Add("VADATE");
-            columns.Add("VADAT");
-            columns.Add("SHIPDATE");
-            columns.Add("SHIPDAT");
-            columns.Add("BEAM");
-            columns.Add("FACTORY");
-            columns.Add("SUPPLIER");
-            columns.Add("GPFACTORY");
         }
         private string ABPAUFFKRS;
         private string ABPAUFFLFD;
@@ -248,7 +226,7 @@ namespace WPFExcelReport {
             try {
                 int x = xStart;
                 int y = yStart;
-                var dt = setSoruce.Tables["VKPOS"];
+                var dt = setSoruce.Tables["ARTICLE"];
                 foreach (System.Data.DataRow row in dt.Rows) {
                     y = yStart;
                     foreach (string col in columns) {

@@ -5,8 +5,6 @@ using System.Data.OracleClient;
 using System.Data;
 
 using ReflectionStudio.Core.Events;
-using ReflectionStudio.Core.Logging;
-using ReflectionStudio.Core.Exceptions;
 
 
 namespace WPFExcelReport

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using WPFExcelReport;
+using Xunit;
+
+public class PrintTests
+{
+    [Fact]
+    public void PrintPreviewWritesTheArticleTableToANewSheetOfTheTemplate()
+    {
+        // The template's path on the users' machines is a plain file name here.
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ALVEROInventory.xls"),
+            "C:\\intex.w\\Report\\ALVERO\\ALVEROInventory.xls", true);
+        var dicParamater = new Dictionary<string, object> {
+            { "DocType", "CYMEVAN" }, { "Company", "ALVERO" }, { "ExcelFile", "ALVERO\\ALVEROInventory.xls" } };
+        var source = new DataSet();
+        DataTable article = source.Tables.Add("ARTICLE");
+        foreach (string column in new[] { "ARTICLE", "ART", "FARBE", "BEM", "REQ", "QTY", "DESS" })
+            article.Columns.Add(column);
+        article.Rows.Add("K1001-1", "Y40", "BLK", "棉纱", "20", "20000", "x");
+        article.Rows.Add("K1002-12", "Y60", "RED", "涤纶", "3", "6000", "x");
+
+        var report = new CYMEVANReport(dicParamater);
+        report.dsSource = source;
+        report.WriteExcelReport("OpenExcel");
+
+        string getDate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+        HSSFWorkbook workbook;
+        using (FileStream stream = File.OpenRead(Path.Combine(Path.GetTempPath(), "交期跟踪表" + getDate + ".xls")))
+            workbook = new HSSFWorkbook(stream);
+        Assert.Equal(2, workbook.NumberOfSheets);
+        Assert.Equal("Sheet1", workbook.GetSheetName(0));
+        ISheet sheet = workbook.GetSheetAt(1);
+        Assert.Null(sheet.GetRow(1));
+        Assert.Equal("K1001-1|Y40|BLK|棉纱|20|20000", Row(sheet.GetRow(2)));
+        Assert.Equal("K1002-12|Y60|RED|涤纶|3|6000", Row(sheet.GetRow(3)));
+        Assert.Null(sheet.GetRow(4));
+    }
+
+    static string Row(IRow row)
+    {
+        var cells = new List<string>();
+        foreach (ICell cell in row.Cells)
+            cells.Add(cell.StringCellValue);
+        return string.Join("|", cells);
+    }
+}
