@@ -42,17 +42,18 @@ public class IntexReptServBLClient {
 
     // In each SELECT of a UNION, the conditions marked with Oracle's (+) become the ON of a LEFT
     // JOIN of the marked table, in place of that table's entry in the FROM list.
+    private const string Marked = @"\bAND\s+([\w.]+\s*=\s*(\w+)\.\w+)\s*\(\+\)";
+
     private static string OuterJoins(string sql) {
         var parts = Regex.Split(sql, @"(\bunion\s+all\b)", RegexOptions.IgnoreCase);
         for (int i = 0; i < parts.Length; i++) {
-            var marked = Regex.Matches(parts[i], @"\bAND\s+([\w.]+\s*=\s*(\w+)\.\w+)\s*\(\+\)", RegexOptions.IgnoreCase)
-                .Cast<Match>().ToList();
+            var marked = Regex.Matches(parts[i], Marked, RegexOptions.IgnoreCase).Cast<Match>().ToList();
             foreach (var alias in marked.Select(m => m.Groups[2].Value).Distinct()) {
                 string on = string.Join(" AND ", marked.Where(m => m.Groups[2].Value == alias).Select(m => m.Groups[1].Value));
                 parts[i] = Regex.Replace(parts[i], @",\s*(\w+)\s+" + alias + @"\b(?=\s*(,|\bwhere\b))",
                     " LEFT JOIN $1 " + alias + " ON " + on, RegexOptions.IgnoreCase);
             }
-            parts[i] = Regex.Replace(parts[i], @"\bAND\s+[\w.]+\s*=\s*\w+\.\w+\s*\(\+\)", "", RegexOptions.IgnoreCase);
+            parts[i] = Regex.Replace(parts[i], Marked, "", RegexOptions.IgnoreCase);
         }
         return string.Concat(parts);
     }
