@@ -248,7 +248,6 @@ namespace WPFExcelReport {
             string strSheetName="";
             string strPerpoTitle="";
             string sDocType="CYMEVAN";
-            strExcelFile="ALVERO\\ALVEROInventory.xls";
             string strTemplateFile="C:\\intex.w\\Report\\"+strExcelFile;
             base.exAgent.Open(strTemplateFile);
             exAgent.strExcelFile=strExcelFile;

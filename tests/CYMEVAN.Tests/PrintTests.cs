@@ -41,6 +41,29 @@ public class PrintTests
         Assert.Null(sheet.GetRow(4));
     }
 
+    [Fact]
+    public void PrintPreviewOpensTheTemplateThatTheParametersName()
+    {
+        var template = new HSSFWorkbook();
+        template.CreateSheet("Template");
+        using (FileStream stream = File.Create("C:\\intex.w\\Report\\CYMEVAN\\Template.xls"))
+            template.Write(stream);
+        var dicParamater = new Dictionary<string, object> {
+            { "DocType", "CYMEVAN" }, { "Company", "ALVERO" }, { "ExcelFile", "CYMEVAN\\Template.xls" } };
+        var source = new DataSet();
+        source.Tables.Add("ARTICLE");
+
+        var report = new CYMEVANReport(dicParamater);
+        report.dsSource = source;
+        report.WriteExcelReport("OpenExcel");
+
+        string getDate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+        HSSFWorkbook workbook;
+        using (FileStream stream = File.OpenRead(Path.Combine(Path.GetTempPath(), "交期跟踪表" + getDate + ".xls")))
+            workbook = new HSSFWorkbook(stream);
+        Assert.Equal("Template", workbook.GetSheetName(0));
+    }
+
     static string Row(IRow row)
     {
         var cells = new List<string>();
