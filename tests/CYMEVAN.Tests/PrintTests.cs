@@ -24,14 +24,7 @@ public class PrintTests
         article.Rows.Add("K1001-1", "Y40", "BLK", "棉纱", "20", "20000", "x");
         article.Rows.Add("K1002-12", "Y60", "RED", "涤纶", "3", "6000", "x");
 
-        var report = new CYMEVANReport(dicParamater);
-        report.dsSource = source;
-        report.WriteExcelReport("OpenExcel");
-
-        string getDate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
-        HSSFWorkbook workbook;
-        using (FileStream stream = File.OpenRead(Path.Combine(Path.GetTempPath(), "交期跟踪表" + getDate + ".xls")))
-            workbook = new HSSFWorkbook(stream);
+        HSSFWorkbook workbook = PrintPreview(dicParamater, source);
         Assert.Equal(2, workbook.NumberOfSheets);
         Assert.Equal("Sheet1", workbook.GetSheetName(0));
         ISheet sheet = workbook.GetSheetAt(1);
@@ -53,15 +46,20 @@ public class PrintTests
         var source = new DataSet();
         source.Tables.Add("ARTICLE");
 
+        HSSFWorkbook workbook = PrintPreview(dicParamater, source);
+        Assert.Equal("Template", workbook.GetSheetName(0));
+    }
+
+    // Writes the report as 打印预览 does and reads back the workbook that it saved.
+    static HSSFWorkbook PrintPreview(Dictionary<string, object> dicParamater, DataSet source)
+    {
         var report = new CYMEVANReport(dicParamater);
         report.dsSource = source;
         report.WriteExcelReport("OpenExcel");
 
         string getDate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
-        HSSFWorkbook workbook;
         using (FileStream stream = File.OpenRead(Path.Combine(Path.GetTempPath(), "交期跟踪表" + getDate + ".xls")))
-            workbook = new HSSFWorkbook(stream);
-        Assert.Equal("Template", workbook.GetSheetName(0));
+            return new HSSFWorkbook(stream);
     }
 
     static string Row(IRow row)
