@@ -222,11 +222,11 @@ namespace WPFExcelReport {
         string CellName="";
         string CellValue="";
         #region 将数据填入Excel
-        public void FillInExcelData(System.Collections.ArrayList columns,System.Data.DataSet setSoruce,int xStart = 2, int yStart = 1) {
+        public void FillInExcelData(System.Collections.ArrayList columns,System.Data.DataSet setSource,int xStart = 2, int yStart = 1) {
             try {
                 int x = xStart;
                 int y = yStart;
-                var dt = setSoruce.Tables["ARTICLE"];
+                var dt = setSource.Tables["ARTICLE"];
                 foreach (System.Data.DataRow row in dt.Rows) {
                     y = yStart;
                     foreach (string col in columns) {
