@@ -246,16 +246,16 @@ namespace WPFExcelReport {
         #region 写报表
         public override void WriteExcelReport(string fileType) {
             string strSheetName="";
-            string strPerpoTitle="";
+            string strFileTitle="";
             string sDocType="CYMEVAN";
             string strTemplateFile="C:\\intex.w\\Report\\"+strExcelFile;
             base.exAgent.Open(strTemplateFile);
             exAgent.strExcelFile=strExcelFile;
             string getDate = (DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString());
-            strPerpoTitle = "交期跟踪表" + getDate + ".xls";
+            strFileTitle = "交期跟踪表" + getDate + ".xls";
             string dtCreate=DateTime.Now.ToShortTimeString().Replace(":", "_").Replace(" ", "_").Replace("/", "_");
             //创建新的Sheet页
-            exAgent.CreateNewSheet(strPerpoTitle, sDocType, dtCreate, strSheetName, "");
+            exAgent.CreateNewSheet(strFileTitle, sDocType, dtCreate, strSheetName, "");
             FillInExcelData(columns,dsSource,3,1);
             base.WriteExcelReport("OpenExcel");
         }
